@@ -1,0 +1,11 @@
+namespace SpickzettelClient.Components.Data;
+
+/// <summary>
+/// Named list whose entries stay sorted by lowercased key.
+/// </summary>
+public class ListModel
+{
+    public string Name { get; init; } = string.Empty;
+
+    public SortedSet<ValueTuple<string, string, string>> Set { get; } = new();
+}
