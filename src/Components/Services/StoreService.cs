@@ -18,7 +18,7 @@ public class StoreService
     public StoreService(IConfiguration configuration)
     {
         _configuration = configuration;
-        Client = new HttpClient();
+        Client = new HttpClient { BaseAddress = new Uri(_configuration["NotesServer"] ?? "https://notes-server.example/") };
     }
 
     public async Task<bool> GetOnlineVersionAsync(string key, string user, bool updateStore = true)
@@ -29,7 +29,7 @@ public class StoreService
             return await GetOfflineVersionAsync(key, user);
         }
 
-        var uri = new Uri($"https://notes-server.example/store/{key}/{user}");
+        var uri = new Uri($"store/{key}/{user}", UriKind.Relative);
         var json = await Client.GetFromJsonAsync<StoreModel>(uri);
         if (json is null)
         {
