@@ -1,0 +1,63 @@
+using DeviceStandIn;
+using Microsoft.Maui.Storage;
+
+namespace SpickzettelClient.Tests;
+
+public class MainPageTests
+{
+    readonly Screen _screen = new(Shop.Start());
+
+    void SignIn()
+    {
+        _screen.Type("Geschäftsschlüssel", Shop.Key);
+        _screen.Type("Benutzername", Shop.User);
+        _screen.Tap("Anmelden");
+    }
+
+    [Fact]
+    public void EmptySignInShowsBothMessagesAndLoadsNothing()
+    {
+        _screen.Tap("Anmelden");
+
+        var shown = _screen.Show();
+        Assert.Contains("Bitte geben Sie Ihren Geschäftsschlüssel ein.", shown);
+        Assert.Contains("Bitte geben Sie Ihren eindeutigen Benutzernamen oder Email ein.", shown);
+        Assert.False(Preferences.ContainsKey("store"));
+    }
+
+    [Fact]
+    public void SignInShowsTheShopAndItsPublishedButtonsInTheirColours()
+    {
+        SignIn();
+
+        var shown = _screen.Show();
+        Assert.Contains("Beispielladen", shown);
+        Assert.Contains("<Kasse> #FFEB3B #000000", shown);
+        Assert.Contains("<Lager> #1A237E #FFFFFF", shown);
+        Assert.DoesNotContain("Entwurf", shown);
+    }
+
+    [Fact]
+    public void ButtonShowsItsTabsInNameOrderAndTheImageTabOpensThePicture()
+    {
+        SignIn();
+        _screen.Tap("Kasse");
+
+        Assert.Matches("<gutscheine>.*\n<Lageplan>.*\n<Obst>", _screen.Show());
+        Assert.DoesNotContain("Alt", _screen.Show());
+
+        _screen.Tap("Lageplan");
+
+        Assert.Equal("Lageplan", Assert.IsType<ImagePage>(_screen.Page).Title);
+    }
+
+    [Fact]
+    public void SearchFindsAValueOfTheSampleList()
+    {
+        SignIn();
+        _screen.Type("Suche", " 4021 ");
+        _screen.Tap("Suchen");
+
+        Assert.Contains("Obst: Banane 4021", _screen.Show());
+    }
+}
