@@ -52,6 +52,21 @@ public class MainPageTests
     }
 
     [Fact]
+    public void PictureMovesScalesAndComesBackOnDoubleTap()
+    {
+        SignIn();
+        _screen.Tap("Kasse");
+        _screen.Tap("Lageplan");
+
+        _screen.Pan(10, 20);
+        Assert.Contains("TranslationX 10 TranslationY 20 Scale 1", _screen.Show());
+        _screen.Pinch(2, 0.5, 0.5);
+        Assert.Contains("TranslationX -160 TranslationY -280 Scale 2", _screen.Show());
+        _screen.DoubleTap();
+        Assert.Contains("TranslationX 0 TranslationY 0 Scale 1", _screen.Show());
+    }
+
+    [Fact]
     public void SearchFindsAValueOfTheSampleList()
     {
         SignIn();
