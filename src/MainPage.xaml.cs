@@ -95,7 +95,7 @@ public partial class MainPage : ContentPage
         ResultsView.Clear();
         foreach (var list in _listIndexingService.StoreLists)
         {
-            foreach (var (key, label, value) in list.Set.Where(entry => entry.Item1.Contains(text)))
+            foreach (var (_, label, value) in list.Set.Where(entry => entry.Item1.Contains(text)))
             {
                 ResultsView.Add(new Label { Text = $"{list.Name}: {label} {value}" });
             }
