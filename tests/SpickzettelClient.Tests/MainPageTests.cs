@@ -43,8 +43,9 @@ public class MainPageTests
         SignIn();
         _screen.Tap("Kasse");
 
-        Assert.Matches("<gutscheine>.*\n<Lageplan>.*\n<Obst>", _screen.Show());
-        Assert.DoesNotContain("Alt", _screen.Show());
+        var shown = _screen.Show();
+        Assert.Matches("<gutscheine>.*\n<Lageplan>.*\n<Obst>", shown);
+        Assert.DoesNotContain("Alt", shown);
 
         _screen.Tap("Lageplan");
 

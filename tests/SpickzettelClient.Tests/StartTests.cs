@@ -8,7 +8,7 @@ public class StartTests
     public void AppWindowHoldsTheMainPage()
     {
         var app = MauiProgram.CreateMauiApp();
-        var application = (IApplication)app.Services.GetRequiredService<IApplication>();
+        var application = app.Services.GetRequiredService<IApplication>();
         var window = (Window)application.CreateWindow(null!);
 
         var page = Assert.IsType<NavigationPage>(window.Page).RootPage;
