@@ -41,13 +41,20 @@ public partial class MainPage : ContentPage
         if (await _storeService.GetOnlineVersionAsync(_welcomeModel.Key, _welcomeModel.User))
         {
             _listIndexingService.StoreLists.Clear();
-            foreach (var tab in PublishedButtons().SelectMany(b => b.Tabs).Where(t => t.Published && t.FileType.StartsWith("text")))
+            try
             {
-                _listIndexingService.PopulateList(tab.Name, await _storeService.Client.GetStringAsync($"file/{tab.FileName}"));
+                foreach (var tab in PublishedButtons().SelectMany(b => b.Tabs).Where(t => t.Published && t.FileType.StartsWith("text")))
+                {
+                    _listIndexingService.PopulateList(tab.Name, await _storeService.Client.GetStringAsync($"file/{tab.FileName}"));
+                }
+            }
+            catch (HttpRequestException)
+            {
+                // Offline, or with the server down, the cached shop shows without its lists.
             }
         }
 
-        IdentityView.BindingContext = _storeService.StoreModel.Content?.Identity;
+        IdentityView.BindingContext = _storeService.StoreModel?.Content?.Identity;
         ButtonsView.Clear();
         TabsView.Clear();
         BarcodesView.Clear();
@@ -57,7 +64,7 @@ public partial class MainPage : ContentPage
         }
     }
 
-    private IEnumerable<ButtonModel> PublishedButtons() => _storeService.StoreModel.Content?.Buttons.Where(b => b.Published) ?? [];
+    private IEnumerable<ButtonModel> PublishedButtons() => _storeService.StoreModel?.Content?.Buttons.Where(b => b.Published) ?? [];
 
     private void ShowTabs(ButtonModel button)
     {

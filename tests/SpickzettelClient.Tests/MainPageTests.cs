@@ -26,6 +26,25 @@ public class MainPageTests
     }
 
     [Fact]
+    public void UnknownUserGetsNoShopAndAServerDownShowsTheCachedShop()
+    {
+        _screen.Type("Benutzername", "bert");
+        _screen.Type("Geschäftsschlüssel", Shop.Key);
+        _screen.Tap("Anmelden");
+        Assert.DoesNotContain("Beispielladen", _screen.Show());
+
+        SignIn();
+        Environment.SetEnvironmentVariable("NotesServer", "http://127.0.0.1:1/");
+        var down = new Screen(MauiProgram.CreateMauiApp());
+        Environment.SetEnvironmentVariable("NotesServer", Shop.Url);
+        down.Type("Geschäftsschlüssel", Shop.Key);
+        down.Type("Benutzername", Shop.User);
+        down.Tap("Anmelden");
+
+        Assert.Contains("<Kasse> #FFEB3B #000000", down.Show());
+    }
+
+    [Fact]
     public void SignInShowsTheShopAndItsPublishedButtonsInTheirColours()
     {
         SignIn();

@@ -1,3 +1,4 @@
+using System.Net;
 using Microsoft.Extensions.Configuration;
 using System.Net.Http.Json;
 using System.Text.Json;
@@ -30,7 +31,16 @@ public class StoreService
         }
 
         var uri = new Uri($"store/{key}/{user}", UriKind.Relative);
-        var json = await Client.GetFromJsonAsync<StoreModel>(uri);
+        StoreModel? json;
+        try
+        {
+            json = await Client.GetFromJsonAsync<StoreModel>(uri);
+        }
+        catch (HttpRequestException e)
+        {
+            // An unknown key or user is no shop; an unreachable server falls back to the cache.
+            return e.StatusCode != HttpStatusCode.NotFound && await GetOfflineVersionAsync(key, user);
+        }
         if (json is null)
         {
             return false;
