@@ -7,11 +7,12 @@ public class MainPageTests
 {
     readonly Screen _screen = new(Shop.Start());
 
-    void SignIn()
+    void SignIn(Screen? screen = null)
     {
-        _screen.Type("Geschäftsschlüssel", Shop.Key);
-        _screen.Type("Benutzername", Shop.User);
-        _screen.Tap("Anmelden");
+        screen ??= _screen;
+        screen.Type("Geschäftsschlüssel", Shop.Key);
+        screen.Type("Benutzername", Shop.User);
+        screen.Tap("Anmelden");
     }
 
     [Fact]
@@ -37,9 +38,7 @@ public class MainPageTests
         Environment.SetEnvironmentVariable("NotesServer", "http://127.0.0.1:1/");
         var down = new Screen(MauiProgram.CreateMauiApp());
         Environment.SetEnvironmentVariable("NotesServer", Shop.Url);
-        down.Type("Geschäftsschlüssel", Shop.Key);
-        down.Type("Benutzername", Shop.User);
-        down.Tap("Anmelden");
+        SignIn(down);
 
         Assert.Contains("<Kasse> #FFEB3B #000000", down.Show());
     }
