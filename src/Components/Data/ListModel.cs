@@ -7,5 +7,5 @@ public class ListModel
 {
     public string Name { get; init; } = string.Empty;
 
-    public SortedSet<ValueTuple<string, string, string>> Set { get; } = new();
+    public SortedSet<(string, string, string)> Set { get; } = new();
 }

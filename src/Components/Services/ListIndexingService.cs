@@ -43,7 +43,7 @@ public class ListIndexingService
                     var item = tabs[i].Trim().ToLower();
                     // Tuple is lowercased key, label, raw value; the set sorts by key first and
                     // drops exact duplicates.
-                    storeList.Set.Add(new ValueTuple<string, string, string>(item.ToLower(), tabs[i - 1], tabs[i]));
+                    storeList.Set.Add((item, tabs[i - 1], tabs[i]));
                 }
             }
         }
