@@ -33,17 +33,17 @@ public class ListIndexingService
         var rows = list.Split(Environment.NewLine);
         foreach (var row in rows)
         {
-            var tabs = row.Split('\t');
-            for (var i = 0; i < tabs.Length; i++)
+            var cells = row.Split('\t');
+            for (var i = 0; i < cells.Length; i++)
             {
                 // Cells pair up as label then value: odd indexes are values, each checked against
                 // the preceding label of more than two characters.
-                if (i % 2 != 0 && tabs[i - 1].Length > 2)
+                if (i % 2 != 0 && cells[i - 1].Length > 2)
                 {
-                    var item = tabs[i].Trim().ToLower();
+                    var item = cells[i].Trim().ToLower();
                     // Tuple is lowercased key, label, raw value; the set sorts by key first and
                     // drops exact duplicates.
-                    storeList.Set.Add((item, tabs[i - 1], tabs[i]));
+                    storeList.Set.Add((item, cells[i - 1], cells[i]));
                 }
             }
         }
