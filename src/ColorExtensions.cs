@@ -13,8 +13,8 @@ public static class ColorExtensions
             + Math.Pow(background.Blue * 255,2) * 0.114);
 
         if (luminance > 186)
-            return Color.FromRgb(0, 0, 0);
+            return Colors.Black;
         else
-            return Color.FromRgb(255, 255, 255);
+            return Colors.White;
     }
 }
